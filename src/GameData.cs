@@ -50,6 +50,8 @@ public class GameData : MonoBehaviour {
 	public class ServerCommand {
 		public string Command;
 		public string UserFBID;
+		public string UserName;
+		public int Points;
 	}
 
 	public PlayerData UserData;
@@ -109,6 +111,18 @@ public class GameData : MonoBehaviour {
 		PlayerPrefs.SetString("UserData", JsonUtility.ToJson(UserData));
 		PlayerPrefs.SetFloat("Music", Music);
 		PlayerPrefs.SetFloat("Sounds", Sounds);
+
+		// A connected player's points go to the server too, which answers the player's rank.
+		if (isFBConnected) {
+			var command = new ServerCommand { Command = "SaveUser", UserFBID = UserData.UserFBID, UserName = UserData.UserName, Points = UserData.Points };
+			var www = new WWW(serverURL, System.Text.Encoding.UTF8.GetBytes(JsonUtility.ToJson(command)), Header);
+			StartCoroutine(WaitForRequest(www, result => {
+				int rank;
+				if (int.TryParse(result, out rank)) {
+					UserData.Rank = rank;
+				}
+			}));
+		}
 	}
 
 	public void LoadRewardedAd () {

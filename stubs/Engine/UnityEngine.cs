@@ -393,8 +393,8 @@ namespace UnityEngine {
 
 		async Task Send(HttpRequestMessage request) {
 			try {
-				var response = await client.SendAsync(request);
-				bytes = await response.Content.ReadAsByteArrayAsync();
+				var response = await client.SendAsync(request).ConfigureAwait(false);
+				bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode) {
 					error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
