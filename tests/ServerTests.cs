@@ -38,6 +38,19 @@ public class ServerTests {
 	}
 
 	[Fact]
+	public void AFailedRivalSearchShowsTheGuestRival () {
+		var data = Play.Start();
+		data.serverURL = "http://127.0.0.1:1/";
+		data.RivalName = "Old Rival";
+		Program.Click("CareerButton");
+		Play.Run(1);
+		Program.Click("Room0");
+		Play.Run(3);
+
+		Assert.Equal(("Guest (Rival)", "Guest (Rival)"), (data.RivalName, Play.Text("RivalName")));
+	}
+
+	[Fact]
 	public void AConnectedPlayersSaveBringsBackTheRankThatTheProfileShows () {
 		var data = Play.Start(facebook: true);
 		data.UserData.UserFBID = "900";

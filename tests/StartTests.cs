@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -32,6 +33,24 @@ public class StartTests {
 		Assert.Equal("11,000", Play.Text("CashText"));
 		Assert.False(data.FBFirstLogin);
 		Assert.Contains("Cash\\u0022:11000", File.ReadAllText("PlayerPrefs.json"));
+		Environment.SetEnvironmentVariable("FB_USER_ID", null);
+	}
+
+	[Fact]
+	public void ACancelledOrARepeatedLoginOffersNoBonus () {
+		var data = Play.Start();
+		data.OutsideCommand = "FBCONNECT";
+		SceneManager.LoadScene("PreloaderScene");
+		Play.Run(1);
+		Assert.Equal(("MenuScene", false), (Play.Scene, data.isFBConnected));
+
+		Environment.SetEnvironmentVariable("FB_USER_ID", "42");
+		data.UserData.UserFBID = "42";
+		data.OutsideCommand = "FBCONNECT";
+		SceneManager.LoadScene("PreloaderScene");
+		Play.Run(2);
+		Assert.Equal(("MenuScene", true, false), (Play.Scene, data.isFBConnected, data.FBFirstLogin));
+		Assert.Null(Program.Find("CollectDialog"));
 		Environment.SetEnvironmentVariable("FB_USER_ID", null);
 	}
 

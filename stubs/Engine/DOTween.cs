@@ -119,11 +119,13 @@ namespace DG.Tweening {
 			return p => target.localEulerAngles = Lerp(from, new Vector3(from.x + endValue.x, from.y + endValue.y, from.z + endValue.z), p);
 		});
 
-		// Swings the scale vibrato times around its start, fading out when asked, and ends where it began.
+		static readonly System.Random shake = new System.Random();
+
+		// Moves the scale at random around its start, fading out when asked, and ends where it began.
 		public static Tween DOShakeScale(this Transform target, float duration, float strength, int vibrato, float randomness, bool fadeOut) => new Tween(target, duration, () => {
 			var from = target.localScale;
 			return p => {
-				float offset = strength * (fadeOut ? 1 - p : 1) * (float)Math.Sin(p * vibrato * Math.PI);
+				float offset = p >= 1 ? 0 : strength * (fadeOut ? 1 - p : 1) * (float)(shake.NextDouble() * 2 - 1);
 				target.localScale = new Vector3(from.x + offset, from.y + offset, from.z + offset);
 			};
 		}).SetEase(Ease.Linear);
