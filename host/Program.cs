@@ -54,7 +54,7 @@ public static class Program {
 					default: Console.WriteLine("unknown command: " + words[0]); break;
 				}
 			} catch (Exception exception) when (exception is IndexOutOfRangeException || exception is NullReferenceException || exception is FormatException || exception is ArgumentException) {
-				Console.WriteLine("cannot " + command + ": " + exception.Message);
+				Console.WriteLine("cannot " + command + ": " + (exception is NullReferenceException ? "no such object" : exception.Message));
 			}
 		}
 	}
