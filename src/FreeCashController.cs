@@ -35,7 +35,7 @@ public class FreeCashController : MonoBehaviour
     double DailytimeDiference;
     double HourlytimeDiference;
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -175,7 +175,7 @@ public class FreeCashController : MonoBehaviour
     public void CollectVideoBonus()
     {
         // The item is hidden before the ad plays; cash arrives later through videoRewarded in
-        // FixedUpdate.
+        // Update.
         WatchVideo.gameObject.SetActive(false);
         if (GameData.rewardBasedVideo.IsLoaded())
         {
@@ -235,7 +235,7 @@ public class FreeCashController : MonoBehaviour
             DailyBonus.Find("Collect").GetComponent<Button>().interactable = false;
             DailyBonus.Find("Collect").Find("Text").GetComponent<Text>().color = Color.gray;
             // The hours part is dropped once under an hour remains.
-            DailyBonus.Find("Collect").Find("Text").GetComponent<Text>().text = string.Format(time.Hours > 0 ? "{0}h {1} min." : "{1} min.", time.Hours, time.Minutes);
+            DailyBonus.Find("Collect").Find("Text").GetComponent<Text>().text = string.Format(time.TotalHours >= 1 ? "{0}h {1} min." : "{1} min.", (int)time.TotalHours, time.Minutes);
         }
         else
         {
@@ -248,7 +248,7 @@ public class FreeCashController : MonoBehaviour
             var time = System.TimeSpan.FromMinutes((60 - HourlytimeDiference));
             HourlyBonus.Find("Collect").GetComponent<Button>().interactable = false;
             HourlyBonus.Find("Collect").Find("Text").GetComponent<Text>().color = Color.gray;
-            HourlyBonus.Find("Collect").Find("Text").GetComponent<Text>().text = string.Format("{0} min.", time.Minutes);
+            HourlyBonus.Find("Collect").Find("Text").GetComponent<Text>().text = string.Format("{0} min.", (int)time.TotalMinutes);
         }
         else
         {

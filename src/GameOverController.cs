@@ -141,7 +141,8 @@ public class GameOverController : MonoBehaviour
 
     /// <summary>
     /// Counts the shown prize down over about 2.5 s. Each frame removes value/(time*8), so the drop
-    /// speeds up as time shrinks. Example: 1000 with 2.0 s left loses 62.5.
+    /// speeds up as time shrinks, and all that is left once time*8 is 1 or less. Example: 1000
+    /// with 2.0 s left loses 62.5.
     /// </summary>
     IEnumerator AnimatePrizeText()
     {
@@ -153,8 +154,8 @@ public class GameOverController : MonoBehaviour
         while (time > 0)
         {
             time -= Time.deltaTime;
-            maxCash -= (maxCash / (time * 8));
-            maxPoints -= (maxPoints / (time * 8));
+            maxCash -= (maxCash / Mathf.Max(time * 8, 1f));
+            maxPoints -= (maxPoints / Mathf.Max(time * 8, 1f));
             if (GameData.GameMode == GameData.GameModes.Career)
             {
                 Awards.GetComponent<Text>().text = Mathf.RoundToInt(maxCash).ToString() + "\n\r" + Mathf.RoundToInt(maxPoints).ToString();

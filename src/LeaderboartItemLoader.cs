@@ -40,7 +40,7 @@ public class LeaderboartItemLoader : MonoBehaviour
         // On a failed download the sprite is left as it was.
         if (www.error == null)
         {
-            var tx = new Texture2D(www.texture.width, www.texture.height, TextureFormat.DXT1, false);
+            var tx = new Texture2D(2, 2, TextureFormat.DXT1, false);
             www.LoadImageIntoTexture(tx);
             result(Sprite.Create(tx, new Rect(0, 0, tx.width, tx.height), new Vector2(0.5f, 0.5f)));
         }

@@ -101,12 +101,14 @@ public class MenuManager : MonoBehaviour {
 		} else {
 			FBConnect.gameObject.SetActive(true);
 			// This listener is added once per scene load. The dialog's own button listeners are
-			// added each time its opening animation completes.
+			// replaced each time its opening animation completes.
 			FBConnect.onClick.AddListener(() => {
 				DialogBG.SetActive(true);
 				FBInfoDialog.SetActive(true);
 				ObjectCamera.gameObject.SetActive(false);
 				FBInfoDialog.transform.DOScale(Vector3.one, 0.5f).OnComplete(() => {
+					FBInfoDialog.transform.Find("LaterButton").GetComponent<Button>().onClick.RemoveAllListeners();
+					FBInfoDialog.transform.Find("FBConnect").GetComponent<Button>().onClick.RemoveAllListeners();
 					FBInfoDialog.transform.Find("LaterButton").GetComponent<Button>().onClick.AddListener(() => {
 						FBInfoDialog.transform.DOScale(Vector3.zero, 0.2f).OnComplete(() => {
 							DialogBG.SetActive(false);
@@ -146,10 +148,9 @@ public class MenuManager : MonoBehaviour {
 	}
 
 	void UpdateGui () {
-		// "#,##" groups thousands, so 1234567 becomes "1,234,567". A value of 0 formats as an
-		// empty string.
-		PointsText.text = GameData.UserData.Points.ToString("#,##");
-		CashText.text = GameData.UserData.Cash.ToString("#,##");
+		// "#,##0" groups thousands, so 1234567 becomes "1,234,567", and 0 shows as "0".
+		PointsText.text = GameData.UserData.Points.ToString("#,##0");
+		CashText.text = GameData.UserData.Cash.ToString("#,##0");
 
 		//gui ball skin
 		GuiBall.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", GameData.Balls[GameData.UserData.UserBall].Texture);

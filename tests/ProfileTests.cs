@@ -18,6 +18,16 @@ public class ProfileTests {
 	}
 
 	[Fact]
+	public void AWinRateOfZeroShowsAsZeroPercent () {
+		var data = Play.Start();
+		data.UserData.Played = 4;
+		Program.Click("ProfileButton");
+		Play.Run(0.5f);
+
+		Assert.Contains("\r\n\r\n0%\r\n\r\n", Play.Text("ProfileStats"));
+	}
+
+	[Fact]
 	public void AConnectedProfileShowsAnOutOfRangeRankAsTopThousandThenBackCloses () {
 		var data = Play.Start(facebook: true);
 		data.UserData.Rank = 1500;

@@ -322,6 +322,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static int RoundToInt(float f) => (int)Math.Round(f);
+		public static float Max(float a, float b) => Math.Max(a, b);
 	}
 
 	public static class Random {
@@ -581,6 +582,7 @@ namespace UnityEngine.UI {
 		public class ButtonClickedEvent {
 			internal readonly List<Action> listeners = new List<Action>();
 			public void AddListener(Action call) { listeners.Add(call); }
+			public void RemoveAllListeners() { listeners.Clear(); }
 			public void Invoke() {
 				foreach (var listener in listeners.ToArray()) {
 					Engine.Run(listener);
