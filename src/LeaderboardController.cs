@@ -63,11 +63,9 @@ public class LeaderboardController : MonoBehaviour
         var www = new WWW(GameData.serverURL, data, GameData.Header);
         StartCoroutine(WaitForRequest(www, result =>
         {
-            PlayersList receivedPlayersList = new PlayersList();
-
             // JsonUtility cannot parse a top-level array, so the reply array is wrapped in an
             // object whose "list" field matches PlayersList.list.
-            receivedPlayersList = JsonUtility.FromJson<PlayersList>("{\"list\":" + result + "}");
+            PlayersList receivedPlayersList = JsonUtility.FromJson<PlayersList>("{\"list\":" + result + "}");
 
             // Rank is the position in the reply, starting at 1, so rows keep the server's order.
             var rankCounter = 0;

@@ -44,7 +44,7 @@ public class ProfileController : MonoBehaviour {
 			GameData.UserData.Cash.ToString() + "\r\n\r\n" + 
 			GameData.UserData.Winings.ToString() + "\r\n\r\n" + 
 			GameData.UserData.Played.ToString() + "\r\n\r\n" + 
-			(GameData.UserData.Played > 0 ? ((float)GameData.UserData.Winings/(float)GameData.UserData.Played*100f).ToString("0.##") : "0") + "%" + "\r\n\r\n" + 
+			(GameData.UserData.Played > 0 ? ((float)GameData.UserData.Winings/GameData.UserData.Played*100f).ToString("0.##") : "0") + "%" + "\r\n\r\n" + 
 			GameData.UserData.RaceRecord.ToString();
 
 		//public name (show name, rank and photo)
