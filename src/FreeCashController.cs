@@ -130,10 +130,10 @@ public class FreeCashController : MonoBehaviour
                 else
                 {
                     // To is only enumerable, so recipients are counted by walking it.
-                    var obj = result.To.GetEnumerator();
+                    var recipients = result.To.GetEnumerator();
                     int amount = 0;
                     
-                    while (obj.MoveNext())
+                    while (recipients.MoveNext())
                     {
                         amount++;
                     }
